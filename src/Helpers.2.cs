@@ -17,6 +17,10 @@ namespace GALREVAN.OrderService.Common
                 var remoteIp = context.Connection.RemoteIpAddress;
                 if (remoteIp != null)
                 {
+                    if (remoteIp.IsIPv4MappedToIPv6)
+                    {
+                        remoteIp = remoteIp.MapToIPv4();
+                    }
                     if (remoteIp.AddressFamily == AddressFamily.InterNetworkV6)
                     {
                         remoteIp = Dns.GetHostEntry(remoteIp).AddressList
@@ -112,7 +116,9 @@ namespace GALREVAN.OrderService.Common
                 case "V05":
                     return "Không xác nhận được giao dịch (Gọi sang API xác nhận giao dịch của đối tác thất bại)";
                 case "V06":
-                    return "Khách hàng hủy thanh toán S_MAINTAIN CTT bảo trì";
+                    return "Khách hàng hủy thanh toán";
+                case "S_MAINTAIN":
+                    return "CTT bảo trì";
                 case "99":
                     return "Lỗi không xác định";
                 case "M01":

@@ -19,8 +19,9 @@ namespace GALREVAN.OrderService.Common
     {
         #region Network
         /// <summary>
-        /// Returns the remote address as IPv4 text. Any IPv6 address, including an IPv4-mapped one,
-        /// is resolved by a reverse DNS lookup, and the first IPv4 entry found is used.
+        /// Returns the remote address as IPv4 text. An IPv4-mapped IPv6 address is mapped back to
+        /// IPv4; any other IPv6 address is resolved by a reverse DNS lookup, and the first IPv4 entry
+        /// found is used.
         /// </summary>
         public static string GetIpAddress(HttpContext context)
         {
@@ -30,6 +31,10 @@ namespace GALREVAN.OrderService.Common
                 IPAddress? ipV4 = context.Connection.RemoteIpAddress;
                 if (ipV4 != null)
                 {
+                    if (ipV4.IsIPv4MappedToIPv6)
+                    {
+                        ipV4 = ipV4.MapToIPv4();
+                    }
                     if (ipV4.AddressFamily == AddressFamily.InterNetworkV6)
                     {
                         // The lookup can block or throw. A throw lands in the catch and yields the

@@ -22,6 +22,9 @@ namespace GALREVAN.OrderService.Common.Tests
 
             context.Connection.RemoteIpAddress = IPAddress.Parse("203.0.113.7");
             Assert.Equal("203.0.113.7", Helpers.GetIpAddress(context));
+
+            context.Connection.RemoteIpAddress = IPAddress.Parse("::ffff:203.0.113.7");
+            Assert.Equal("203.0.113.7", Helpers.GetIpAddress(context));
         }
 
         [Fact]
