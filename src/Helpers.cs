@@ -28,22 +28,22 @@ namespace GALREVAN.OrderService.Common
             string ipAddress = string.Empty;
             try
             {
-                IPAddress? ipV4 = context.Connection.RemoteIpAddress;
-                if (ipV4 != null)
+                IPAddress? remoteIp = context.Connection.RemoteIpAddress;
+                if (remoteIp != null)
                 {
-                    if (ipV4.IsIPv4MappedToIPv6)
+                    if (remoteIp.IsIPv4MappedToIPv6)
                     {
-                        ipV4 = ipV4.MapToIPv4();
+                        remoteIp = remoteIp.MapToIPv4();
                     }
-                    if (ipV4.AddressFamily == AddressFamily.InterNetworkV6)
+                    if (remoteIp.AddressFamily == AddressFamily.InterNetworkV6)
                     {
                         // The lookup can block or throw. A throw lands in the catch and yields the
-                        // fallback, while a host with no IPv4 entry leaves ipV4 null.
-                        ipV4 = Dns.GetHostEntry(ipV4).AddressList.FirstOrDefault(x => x.AddressFamily == AddressFamily.InterNetwork);
+                        // fallback, while a host with no IPv4 entry leaves remoteIp null.
+                        remoteIp = Dns.GetHostEntry(remoteIp).AddressList.FirstOrDefault(x => x.AddressFamily == AddressFamily.InterNetwork);
                     }
-                    if (ipV4 != null)
+                    if (remoteIp != null)
                     {
-                        ipAddress = ipV4.ToString();
+                        ipAddress = remoteIp.ToString();
                     }
                     // Reached only when a remote address exists, so the result here is the IPv4
                     // text or an empty string, never the fallback.
