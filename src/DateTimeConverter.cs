@@ -30,16 +30,14 @@ namespace GALREVAN.OrderService.Common
         public DateTime ConvertToUtc(DateTime localDateTime, TimeSpan timeZoneOffset)
         {
             // Keeps the input's Kind. For example, 10:00 with +07:00 gives 03:00.
-            var date = localDateTime - timeZoneOffset;
-            return date;
+            return localDateTime - timeZoneOffset;
         }
 
        
 
         public DateTime ConvertFromUtc(DateTime utcDateTime, TimeSpan timeZoneOffset)
         {
-            var date = utcDateTime + timeZoneOffset;
-            return date;
+            return utcDateTime + timeZoneOffset;
         }
         /// <summary>
         /// Chuyển thời gian sang utc với thời gian tiết kiệm
@@ -48,15 +46,13 @@ namespace GALREVAN.OrderService.Common
         {
             // When the flag is true, one extra hour is used: 10:00 with +01:00 becomes 08:00.
             var offset = isDaylightSavingTime ? timeZoneOffset + TimeSpan.FromHours(1) : timeZoneOffset;
-            var date = localDateTime - offset;
-            return date;
+            return localDateTime - offset;
         }
 
         public DateTime ConvertFromUtcWithSaving(DateTime utcDateTime, TimeSpan timeZoneOffset, bool isDaylightSavingTime)
         {
             var offset = isDaylightSavingTime ? timeZoneOffset + TimeSpan.FromHours(1) : timeZoneOffset;
-            var date = utcDateTime + offset;
-            return date;
+            return utcDateTime + offset;
         }
 
         public DateTime ConvertToUtc(DateTime dateTime)
